@@ -1,0 +1,4 @@
+/// <summary>
+/// Runs when a merge animation ends.
+/// </summary>
+public delegate void ActionCallback();
