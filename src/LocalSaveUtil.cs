@@ -100,6 +100,8 @@ public static class LocalSaveUtil
         PlayerPrefs.SetInt(TouchCountRecord, 0);
         PlayerPrefs.SetInt(IsFirstEnterGame, 0);
         PlayerPrefs.SetString(GridObjsScoreRecoed, "");
+        // The cached flags follow what was just stored.
+        Init();
     }
 
 }
