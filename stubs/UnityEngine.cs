@@ -89,18 +89,18 @@ namespace UnityEngine
                 }
             }
             Transform newTransform = component as Transform;
-            if (newTransform != null && transform != null)
-            {
-                components.Remove(transform);
-                newTransform.SetParent(transform.parent);
-                foreach (Transform child in transform.children.ToArray())
-                {
-                    child.SetParent(newTransform);
-                }
-                transform.SetParent(null);
-            }
             if (newTransform != null)
             {
+                if (transform != null)
+                {
+                    components.Remove(transform);
+                    newTransform.SetParent(transform.parent);
+                    foreach (Transform child in transform.children.ToArray())
+                    {
+                        child.SetParent(newTransform);
+                    }
+                    transform.SetParent(null);
+                }
                 transform = newTransform;
             }
             components.Add(component);
@@ -117,10 +117,8 @@ namespace UnityEngine
             T found = GetComponent<T>();
             foreach (Transform child in transform.children)
             {
-                if (found == null)
-                {
-                    found = child.gameObject.GetComponentInChildren<T>();
-                }
+                if (found != null) break;
+                found = child.gameObject.GetComponentInChildren<T>();
             }
             return found;
         }
