@@ -275,13 +275,12 @@ public class GridObj : MonoBehaviour
     /// </summary>
     void MoveActions(List<GridObj> gridObj, ActionCallback handle)
     {
-        ActionCallback callback = null;
-
         for (int i = 0; i < gridObj.Count; i += 1)
         {
             GridObj curObj = gridObj[i];
             curObj.ContentBg.gameObject.SetActive(false);
-            callback = (i == gridObj.Count - 1) ? handle : null;
+            // Declared in the loop, so each copy's callback keeps its own value.
+            ActionCallback callback = (i == gridObj.Count - 1) ? handle : null;
             GameObject tempObj = GenerateFakeGridObj(curObj);
 
             // The source cell is emptied at once, before the animation ends, so spawning sees it
