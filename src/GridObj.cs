@@ -372,16 +372,16 @@ public class GridObj : MonoBehaviour
                     value1 = "64K";
                     break;
                 case 17:
-                    value1 = "1M";
+                    value1 = "128K";
                     break;
                 case 18:
-                    value1 = "2M";
+                    value1 = "256K";
                     break;
                 case 19:
-                    value1 = "5M";
+                    value1 = "512K";
                     break;
                 case 20:
-                    value1 = "10M";
+                    value1 = "1M";
                     break;
                 default:
                     value1 = (1 << powCount).ToString();

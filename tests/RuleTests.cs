@@ -68,10 +68,10 @@ public class RuleTests : PlayTest
     }
 
     [Fact]
-    public void LargeTilesAreLabelledFrom1KTo10M()
+    public void LargeTilesAreLabelledFrom1KTo1M()
     {
         Start();
-        string[] labels = { "512", "1K", "2K", "4K", "8K", "16K", "32K", "64K", "1M", "2M", "5M", "10M" };
+        string[] labels = { "512", "1K", "2K", "4K", "8K", "16K", "32K", "64K", "128K", "256K", "512K", "1M" };
         for (int power = 9; power <= 20; power++)
         {
             cells[0].SetPowOffsetCount(power);
