@@ -68,8 +68,10 @@ public class GamePanel : PanelObj
         seq.Append(Tips.transform.DOScale(Vector3.one * 0.5f, 0.9f))
             .SetEase(Ease.OutSine);
 
-        // -1 loops the pulse until it is killed on the first merge.
+        // -1 loops the pulse until the first merge kills it by its target, Tips; the tweens nested
+        // in the sequence are not reached by that kill, so the sequence itself takes the target.
         seq.SetLoops(-1);
+        seq.SetTarget(Tips.transform);
 
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the DOTween animation library (DG.Tweening). With no frame clock nothing animates:
 // each tween sets its end value at once (a shake and a full turn end where they began), and an
-// appended callback runs at once, in order. Loops and eases are taken and change nothing.
+// appended callback runs at once, in order. Loops, eases and targets are taken and change nothing.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -71,6 +71,11 @@ namespace DG.Tweening
         }
 
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween
+        {
+            return tween;
+        }
+
+        public static T SetTarget<T>(this T tween, object target) where T : Tween
         {
             return tween;
         }
