@@ -43,15 +43,13 @@ public class GridObj : MonoBehaviour
     /// <summary>
     /// Cell ID maps to column ID % 7 and row ID / 7; ID 16 is column 2, row 2.
     /// </summary>
-    public void Init(GameCtrl handle,int ID)
+    public void Init(GameCtrl manager,int ID)
     {
-        this.manager = handle;
+        this.manager = manager;
         this.id = ID;
 
-        int x = ID % manager.colCount;
-        int y = ID / manager.rowCount;
-        this.x = x;
-        this.y = y;
+        x = ID % manager.colCount;
+        y = ID / manager.rowCount;
         rectTransform = GetComponent<RectTransform>();
         rectTransform.sizeDelta = Vector2.one * GridSize;
 
