@@ -189,10 +189,10 @@ public class GridObj : MonoBehaviour
             }
         }
 
-        var oaEnum = orderByDescending.GetEnumerator();
-        oaEnum.MoveNext();
+        var groupEnum = orderByDescending.GetEnumerator();
+        groupEnum.MoveNext();
 
-        var item1 = oaEnum.Current; //次数最多的【走你】
+        var item1 = groupEnum.Current; //次数最多的【走你】
         var objs = item1.Value; //次数最多的物体列表
         if (objs.Count >= 2)
         {
@@ -226,8 +226,8 @@ public class GridObj : MonoBehaviour
         // A single group has no second entry to enumerate.
         if (sameDic.Count < 2) return;
 
-        oaEnum.MoveNext();
-        var item2 = oaEnum.Current; //次数第二多的
+        groupEnum.MoveNext();
+        var item2 = groupEnum.Current; //次数第二多的
         objs = item2.Value; //次数第二多的物体列表
         if (objs.Count >= 2)
         {
@@ -248,9 +248,9 @@ public class GridObj : MonoBehaviour
         isShaking = true;
 
         transform.localScale = Vector3.one;
-        Sequence seq0 = DOTween.Sequence();
-        seq0.Append(transform.DOShakeScale(0.5f, 1, 10, 90f));
-        seq0.AppendCallback(()=>
+        Sequence seq = DOTween.Sequence();
+        seq.Append(transform.DOShakeScale(0.5f, 1, 10, 90f));
+        seq.AppendCallback(()=>
         {
             isShaking = false;
         });
@@ -259,10 +259,10 @@ public class GridObj : MonoBehaviour
 
     void FlipYAction()
     {
-        Sequence seq1 = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence();
         ContentBg.transform.localScale = Vector3.zero;
-        seq1.Append( ContentBg.transform.DOScale(Vector3.one,1));
-        seq1.Join(ContentBg.transform.DOLocalRotate(new Vector3(0, 360, 0), 1, RotateMode.FastBeyond360))
+        seq.Append( ContentBg.transform.DOScale(Vector3.one,1));
+        seq.Join(ContentBg.transform.DOLocalRotate(new Vector3(0, 360, 0), 1, RotateMode.FastBeyond360))
             .SetEase(Ease.InOutBack);
     }
 
@@ -345,48 +345,48 @@ public class GridObj : MonoBehaviour
 
         if (ScoreTxt.enabled)
         {
-            string value1 = "";
+            string label = "";
             switch (powCount)
             {
                 case 10:
-                    value1 = "1K";
+                    label = "1K";
                     break;
                 case 11:
-                    value1 = "2K";
+                    label = "2K";
                     break;
                 case 12:
-                    value1 = "4K";
+                    label = "4K";
                     break;
                 case 13:
-                    value1 = "8K";
+                    label = "8K";
                     break;
                 case 14:
-                    value1 = "16K";
+                    label = "16K";
                     break;
                 case 15:
-                    value1 = "32K";
+                    label = "32K";
                     break;
                 case 16:
-                    value1 = "64K";
+                    label = "64K";
                     break;
                 case 17:
-                    value1 = "128K";
+                    label = "128K";
                     break;
                 case 18:
-                    value1 = "256K";
+                    label = "256K";
                     break;
                 case 19:
-                    value1 = "512K";
+                    label = "512K";
                     break;
                 case 20:
-                    value1 = "1M";
+                    label = "1M";
                     break;
                 default:
-                    value1 = (1 << powCount).ToString();
+                    label = (1 << powCount).ToString();
                     break;
             }
 
-            ScoreTxt.text = value1;
+            ScoreTxt.text = label;
 
             FlipYAction();
         }
