@@ -174,10 +174,7 @@ public class GridObj : MonoBehaviour
             return;
         }
 
-        IEnumerable<KeyValuePair<int, List<GridObj>>> orderByDescending = null;
-
-
-        orderByDescending = sameDic.OrderByDescending(kvp => kvp.Value.Count); //按件数/数量降序
+        IEnumerable<KeyValuePair<int, List<GridObj>>> orderByDescending = sameDic.OrderByDescending(kvp => kvp.Value.Count); //按件数/数量降序
 
 
         // On a two-two tie, the higher power wins.
@@ -293,7 +290,7 @@ public class GridObj : MonoBehaviour
                 Destroy(tempObj);
                 curObj.ContentBg.gameObject.SetActive(true);
 
-            }); ;
+            });
         }
 
 

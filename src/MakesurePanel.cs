@@ -37,7 +37,7 @@ public class MakesurePanel : PanelObj
         seq.AppendCallback(() =>
         {
             Hiden();
-        }); ;
+        });
     }
 
     /// <summary>
