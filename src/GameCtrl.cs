@@ -72,7 +72,7 @@ public class GameCtrl : MonoBehaviour
         setScoreByPos(4, 2, 1);
         setScoreByPos(2, 1, 1);
         setScoreByPos(4, 5, 1);
-        LocalSaveUtil.SaveDate();
+        LocalSaveUtil.SaveData();
         // Marks a game in progress so the next StartGame resumes it.
         LocalSaveUtil.SetPauseState(1);
     }
@@ -140,7 +140,7 @@ public class GameCtrl : MonoBehaviour
 
         isGenerateRandom = false;//Open Gate
 
-        LocalSaveUtil.SaveDate();
+        LocalSaveUtil.SaveData();
 
         if (CurAvailableGridObj.Count <= 0)
         {

@@ -51,7 +51,7 @@ public static class LocalSaveUtil
     /// <summary>
     /// Board is stored as powers joined with a trailing comma, e.g. "-1,0,2,...", 49 entries.
     /// </summary>
-    public static void SaveDate()//保存当前进度
+    public static void SaveData()//保存当前进度
     {
         var UIManager = GameManager.instance.UI;
         GameCtrl gameCtrl = GameManager.instance.GetGameCtrl();
